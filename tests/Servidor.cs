@@ -1,0 +1,50 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using KEdEsevaBD;
+
+namespace KEdEsevaBD.Tests
+{
+    /// <summary>
+    /// Hosts the stand-in application server in the test process on a free port of localhost.
+    /// </summary>
+    public class Servidor : IDisposable
+    {
+        public string Puerto;
+        ServiceHost host;
+
+        public Servidor()
+        {
+            TcpListener libre = new TcpListener(IPAddress.Loopback, 0);
+            libre.Start();
+            Puerto = ((IPEndPoint)libre.LocalEndpoint).Port.ToString();
+            libre.Stop();
+            host = KEdEsevaWCF.Program.Abrir(Puerto);
+        }
+
+        /// <summary>
+        /// Closes the host and opens it again on the same port: every open session is lost.
+        /// </summary>
+        public void Reiniciar()
+        {
+            host.Abort();
+            host = KEdEsevaWCF.Program.Abrir(Puerto);
+        }
+
+        public KEdEseva Conectar(string clave = "clave")
+        {
+            KEdEseva servidor = new KEdEseva();
+            servidor.Set_Appserver("localhost", Puerto);
+            object salida;
+            string error;
+            servidor.ProgramLogin(new object[] { "usuario", clave }, out salida, out error);
+            return servidor;
+        }
+
+        public void Dispose()
+        {
+            host.Abort();
+        }
+    }
+}
