@@ -11,7 +11,7 @@ namespace KEdEsevaWCF
     public class ServicioKEdEseva : IKEdEsevaWCF
     {
         bool conectado;
-        List<object> proveedores = new List<object>();
+        List<string> proveedores = new List<string>();
 
         private static string Valor(object[] datos, int indice)
         {
@@ -25,7 +25,7 @@ namespace KEdEsevaWCF
         {
             Console.WriteLine(operacion + "(" + string.Join(", ", argumentos) + ")");
             if (!conectado)
-                throw new FaultException("La sesion no ha iniciado sesion: " + operacion);
+                throw new FaultException("No se ha iniciado sesion: " + operacion);
         }
 
         private void Proveedor(string operacion, string ProviderName, params object[] argumentos)
@@ -77,10 +77,13 @@ namespace KEdEsevaWCF
             return Data;
         }
 
+        /// <summary>
+        /// The contract names no known type for this operation, so the names travel as one text.
+        /// </summary>
         public object AS_GetProviderNames()
         {
             Llamada("AS_GetProviderNames");
-            return proveedores.ToArray();
+            return string.Join(";", proveedores);
         }
 
         public object AS_GetParams(string ProviderName, ref object OwnerData)
