@@ -30,7 +30,7 @@ namespace KEdEsevaWCF
 
         private void Proveedor(string operacion, string ProviderName, params object[] argumentos)
         {
-            Llamada(operacion, ProviderName, string.Join(", ", argumentos));
+            Llamada(operacion, argumentos.Length == 0 ? ProviderName : ProviderName + ", " + string.Join(", ", argumentos));
             if (!proveedores.Contains(ProviderName))
                 proveedores.Add(ProviderName);
         }
