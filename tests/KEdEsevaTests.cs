@@ -13,16 +13,15 @@ namespace KEdEsevaBD.Tests
         {
             Servidor servidor = new Servidor();
             servidor.Dispose();
-            Assert.Throws<SocketException>(() => new KEdEseva().Set_Appserver("localhost", servidor.Puerto));
+            Assert.Throws<SocketException>(() => servidor.Cliente());
         }
 
         [Fact]
         public void ProgramLogin_TomaUnUsuarioYRechazaUnaClaveVacia()
         {
             using (Servidor servidor = new Servidor())
-            using (KEdEseva cliente = new KEdEseva())
+            using (KEdEseva cliente = servidor.Cliente())
             {
-                cliente.Set_Appserver("localhost", servidor.Puerto);
                 object salida;
                 string error;
                 Assert.Equal(0, cliente.ProgramLogin(new object[] { "usuario", "clave" }, out salida, out error));
@@ -157,9 +156,8 @@ namespace KEdEsevaBD.Tests
         public void FallaDelServidor_EsCOMExceptionConSuTextoSinReconectar()
         {
             using (Servidor servidor = new Servidor())
-            using (KEdEseva cliente = new KEdEseva())
+            using (KEdEseva cliente = servidor.Cliente())
             {
-                cliente.Set_Appserver("localhost", servidor.Puerto);
                 int registros;
                 object parametros = "", datos = null;
                 COMException e = Assert.Throws<COMException>(() => cliente.AS_GetRecords("Clientes", -1, out registros, 0, "", ref parametros, ref datos));

@@ -32,10 +32,19 @@ namespace KEdEsevaBD.Tests
             host = KEdEsevaWCF.Program.Abrir(Puerto);
         }
 
-        public KEdEseva Conectar(string clave = "clave")
+        /// <summary>
+        /// A client with its channel to this host, not logged in.
+        /// </summary>
+        public KEdEseva Cliente()
         {
             KEdEseva servidor = new KEdEseva();
             servidor.Set_Appserver("localhost", Puerto);
+            return servidor;
+        }
+
+        public KEdEseva Conectar(string clave = "clave")
+        {
+            KEdEseva servidor = Cliente();
             object salida;
             string error;
             servidor.ProgramLogin(new object[] { "usuario", clave }, out salida, out error);
