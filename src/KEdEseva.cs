@@ -552,13 +552,15 @@ namespace KEdEsevaBD
         }
 
         /// <summary>
-        /// Any reconnect reuses these two values. The previous channel is replaced and is not
-        /// closed here.
+        /// Any reconnect reuses these two values. The previous channel, often faulted, is aborted
+        /// before it is replaced, so its server session ends.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<ServiceReference.IKEdEsevaWCF>(valueA, valueB).Channel;
         }
 
