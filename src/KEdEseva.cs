@@ -166,8 +166,7 @@ namespace KEdEsevaBD
             }
             try
             {
-                object _Result = com.AS_DataRequest(ProviderName, varEntrada);
-                return _Result;
+                return com.AS_DataRequest(ProviderName, varEntrada);
             }
             catch (FaultException fe)
             {
@@ -176,8 +175,7 @@ namespace KEdEsevaBD
             catch (CommunicationException ce)
             {
                 InicializaServer();
-                object _Result = com.AS_DataRequest(ProviderName, varEntrada);
-                return _Result;
+                return com.AS_DataRequest(ProviderName, varEntrada);
             }
             catch (TimeoutException te)
             {
@@ -194,8 +192,7 @@ namespace KEdEsevaBD
         {
             try
             {
-                object _Result = com.AS_GetProviderNames();
-                return _Result;
+                return com.AS_GetProviderNames();
             }
             catch (FaultException fe)
             {
@@ -204,8 +201,7 @@ namespace KEdEsevaBD
             catch (CommunicationException ce)
             {
                 InicializaServer();
-                object _Result = com.AS_GetProviderNames();
-                return _Result;
+                return com.AS_GetProviderNames();
             }
             catch (TimeoutException te)
             {
@@ -221,8 +217,7 @@ namespace KEdEsevaBD
         {
             try
             {
-                object _Result = com.AS_GetParams(ProviderName, ref OwnerData);
-                return _Result;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException fe)
             {
@@ -231,8 +226,7 @@ namespace KEdEsevaBD
             catch (CommunicationException ce)
             {
                 InicializaServer();
-                object _Result = com.AS_GetParams(ProviderName, ref OwnerData);
-                return _Result;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException te)
             {
@@ -248,8 +242,7 @@ namespace KEdEsevaBD
         {
             try
             {
-                object _Result = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return _Result;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException fe)
             {
@@ -258,8 +251,7 @@ namespace KEdEsevaBD
             catch (CommunicationException ce)
             {
                 InicializaServer();
-                object _Result = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return _Result;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException te)
             {
@@ -464,8 +456,7 @@ namespace KEdEsevaBD
             try
             {
                 object[] _DataIN = (object[])pDataIN;
-                int _Result=com.GenerarRMT(_DataIN);
-                return _Result;
+                return com.GenerarRMT(_DataIN);
             }
             catch (FaultException fe)
             {
