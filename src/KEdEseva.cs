@@ -68,7 +68,7 @@ namespace KEdEsevaBD
                 object _Result = com.AS_ApplyUpdates(ProviderName, Delta,MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is returned as DBNull so the COM caller receives a Null variant
                 // rather than an empty object.
-                return _Result == null ? System.DBNull.Value as object : _Result;
+                return _Result == null ? System.DBNull.Value : _Result;
             }
             catch (FaultException fe)
             {
@@ -81,7 +81,7 @@ namespace KEdEsevaBD
                 // reaches the caller unconverted.
                 InicializaServer();
                 object _Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return _Result == null ? System.DBNull.Value as object : _Result;
+                return _Result == null ? System.DBNull.Value : _Result;
             }
             catch (TimeoutException te)
             {
@@ -89,7 +89,7 @@ namespace KEdEsevaBD
                 // report the inactivity message instead.
                 InicializaServer();
                 object _Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return _Result == null ? System.DBNull.Value as object : _Result; 
+                return _Result == null ? System.DBNull.Value : _Result; 
             }
             catch (Exception ex)
             {
@@ -318,13 +318,13 @@ namespace KEdEsevaBD
                 // Communication failures and timeouts do not throw here. They return 0, set the
                 // output to a boxed 0 and put the error text in p_txtError. This lets
                 // InicializaServer continue after such a failure.
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = ce.Message;
                 return 0;
             }
             catch (TimeoutException te)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = te.Message;
                 return 0;
             }
