@@ -35,11 +35,11 @@ namespace KEdEsevaBD
         object g_data_out;
         string g_Txterror;
         /// <summary>
-        /// g_valueA and g_valueB keep the arguments of the last Set_Appserver call, so the channel
+        /// g_servidor and g_puerto keep the arguments of the last Set_Appserver call, so the channel
         /// can be rebuilt without the caller.
         /// </summary>
-        string g_valueA;
-        string g_valueB;
+        string g_servidor;
+        string g_puerto;
 
         public KEdEseva() { }  //Constructor
         /// <summary>
@@ -50,7 +50,7 @@ namespace KEdEsevaBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
@@ -543,13 +543,14 @@ namespace KEdEsevaBD
         }
 
         /// <summary>
-        /// Any reconnect reuses these two values. The previous channel, often faulted, is aborted
-        /// before it is replaced, so its server session ends.
+        /// valueA is the application server's host name and valueB its port. Any reconnect reuses
+        /// these two values. The previous channel, often faulted, is aborted before it is
+        /// replaced, so its server session ends.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = valueA;
+            g_puerto = valueB;
             if (com != null)
                 ((IClientChannel)com).Abort();
             com = new ServiceWrapper<ServiceReference.IKEdEsevaWCF>(valueA, valueB).Channel;

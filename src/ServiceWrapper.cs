@@ -7,18 +7,18 @@ using System.ServiceModel.Description;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// This builds the session channel to the application server. valueA is the server's host
-    /// name and valueB its port. The contract requires a session, so the channel goes over
+    /// This builds the session channel to the application server. servidor is the server's host
+    /// name and puerto its port. The contract requires a session, so the channel goes over
     /// net.tcp, and the channel it returns implements IClientChannel.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string puerto)
         {
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
-            EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/");
+            EndpointAddress address = new EndpointAddress("net.tcp://" + servidor + ":" + puerto + "/");
             ChannelFactory<T> factory = new ChannelFactory<T>(binding, address);
             TiposConocidos.Aplicar(factory.Endpoint.Contract);
             Channel = factory.CreateChannel();
