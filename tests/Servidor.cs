@@ -37,18 +37,18 @@ namespace KEdEsevaBD.Tests
         /// </summary>
         public KEdEseva Cliente()
         {
-            KEdEseva servidor = new KEdEseva();
-            servidor.Set_Appserver("localhost", Puerto);
-            return servidor;
+            KEdEseva cliente = new KEdEseva();
+            cliente.Set_Appserver("localhost", Puerto);
+            return cliente;
         }
 
         public KEdEseva Conectar(string clave = "clave")
         {
-            KEdEseva servidor = Cliente();
+            KEdEseva cliente = Cliente();
             object salida;
             string error;
-            servidor.ProgramLogin(new object[] { "usuario", clave }, out salida, out error);
-            return servidor;
+            cliente.ProgramLogin(new object[] { "usuario", clave }, out salida, out error);
+            return cliente;
         }
 
         public void Dispose()
